@@ -83,6 +83,8 @@ namespace MyDraw
                 return;
             }
 
+            // The canvas has its size by the first drawing press, so the clip is set here.
+            SetPresenterClip();
             // Capture keeps move events coming when the finger leaves the canvas in the middle of
             // a stroke.
             myInkPresenter.CaptureMouse();
