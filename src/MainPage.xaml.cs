@@ -140,11 +140,11 @@ namespace MyDraw
                     {
                         ProcessPointErase(stroke, points);
                     }
-
-                    // The start point advances only after a hit. Otherwise the next move tests
-                    // from the older point, so the segment still covers the gap.
-                    lastPoint = points[points.Count - 1];
                 }
+
+                // The start point advances after every move, hit or not, so the next move tests
+                // only the path the finger travelled.
+                lastPoint = points[points.Count - 1];
                 return;
             }
             if (NewStroke != null)
