@@ -56,8 +56,11 @@ namespace System.Windows.Ink
         public DrawingAttributes DrawingAttributes { get; set; } = new DrawingAttributes();
 
         /// <summary>True when the points, joined in order, come within half the pen size of this stroke.</summary>
-        public bool HitTest(StylusPointCollection stylusPoints) =>
-            Segments(StylusPoints).Any(s => Segments(stylusPoints).Any(t => Distance(s, t) <= DrawingAttributes.Radius));
+        public bool HitTest(StylusPointCollection stylusPoints)
+        {
+            var path = Segments(stylusPoints).ToList();
+            return Segments(StylusPoints).Any(s => path.Any(t => Distance(s, t) <= DrawingAttributes.Radius));
+        }
 
         /// <summary>The points joined in order; a lone point is a segment of no length.</summary>
         internal static IEnumerable<(StylusPoint A, StylusPoint B)> Segments(StylusPointCollection points)

@@ -60,9 +60,10 @@ namespace WindowsPhone
                 foreach (var item in property == null ? Enumerable.Empty<XElement>() : dot < 0 ? new[] { child } : child.Elements())
                 {
                     var value = Create(item);
-                    if (property.GetValue(target) is IDictionary dictionary)
+                    var current = property.GetValue(target);
+                    if (current is IDictionary dictionary)
                         dictionary.Add(item.Attribute(X + "Key").Value, value);
-                    else if (property.GetValue(target) is IList list)
+                    else if (current is IList list)
                         list.Add(value);
                     else
                         property.SetValue(target, value);
