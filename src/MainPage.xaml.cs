@@ -154,61 +154,62 @@ namespace MyDraw
         }
 
         /// <summary>
-        /// Replaces a hit stroke with a head piece and a tail piece and drops the part the eraser
-        /// path touches. Only pieces that keep at least two points are added.
+        /// Replaces a hit stroke with a head piece, up to the first point the eraser path touches,
+        /// and a tail piece, from the last one on, and drops what lies between. Only pieces that
+        /// keep at least two points are added.
         /// </summary>
         private void ProcessPointErase(Stroke stroke, StylusPointCollection pointErasePoints)
         {
             Stroke newStroke = new Stroke();
             Stroke sc = null;
 
-            // The working copy carries the stroke's drawing attributes, so hit tests use the same
-            // pen size.
+            // The working copy and the pieces carry the stroke's drawing attributes, so hit tests
+            // use the same pen size.
             Stroke tmpStroke = new Stroke();
             tmpStroke.StylusPoints.Add(stroke.StylusPoints);
             tmpStroke.DrawingAttributes = stroke.DrawingAttributes;
-            // Peels points off the front while the rest of the copy still touches the eraser. The
-            // point whose removal clears the hit is discarded. The original stroke hits and an
-            // empty stroke cannot, so the loop always breaks before the copy runs empty.
+            newStroke.DrawingAttributes = stroke.DrawingAttributes;
+            // Peels points off the front into the head while the head still misses the eraser. The
+            // first point that makes the head touch it is discarded. The whole stroke hits, so the
+            // loop always breaks before the copy runs empty.
             while (true)
             {
                 var point = tmpStroke.StylusPoints[0];
                 tmpStroke.StylusPoints.RemoveAt(0);
-                if (!tmpStroke.HitTest(pointErasePoints))
+                newStroke.StylusPoints.Add(point);
+                if (newStroke.HitTest(pointErasePoints))
                 {
+                    newStroke.StylusPoints.RemoveAt(newStroke.StylusPoints.Count - 1);
                     break;
                 }
-
-                newStroke.StylusPoints.Add(point);
             }
 
             sc = new Stroke();
             tmpStroke = new Stroke();
             tmpStroke.StylusPoints.Add(stroke.StylusPoints);
             tmpStroke.DrawingAttributes = stroke.DrawingAttributes;
-            // Peels from the back in the same way. Points are inserted at index 0 so the tail
-            // keeps the original order.
+            sc.DrawingAttributes = stroke.DrawingAttributes;
+            // Peels from the back into the tail in the same way. Points are inserted at index 0 so
+            // the tail keeps the original order.
             while (true)
             {
                 var point = tmpStroke.StylusPoints[tmpStroke.StylusPoints.Count - 1];
                 tmpStroke.StylusPoints.RemoveAt(tmpStroke.StylusPoints.Count - 1);
-                if (!tmpStroke.HitTest(pointErasePoints))
+                sc.StylusPoints.Insert(0, point);
+                if (sc.HitTest(pointErasePoints))
                 {
+                    sc.StylusPoints.RemoveAt(0);
                     break;
                 }
-
-                sc.StylusPoints.Insert(0, point);
             }
 
             // A piece of one point or none is dropped rather than left behind as a dot.
             if (newStroke.StylusPoints.Count > 1)
             {
-                newStroke.DrawingAttributes = stroke.DrawingAttributes;
                 myInkPresenter.Strokes.Add(newStroke);
             }
             if (sc.StylusPoints.Count > 1)
             {
-                sc.DrawingAttributes = stroke.DrawingAttributes;
                 myInkPresenter.Strokes.Add(sc);
             }
 

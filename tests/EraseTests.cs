@@ -30,6 +30,15 @@ public class EraseTests
     }
 
     [Fact]
+    public void PointEraseAlongTheStrokeKeepsNoTouchedPoint()
+    {
+        Fresh();
+        Run(Line(Points(21, 0, 100, 10, 0)) + "tap myStackPanelPoint\n" + Line(60, 100, 140, 100));
+        var pieces = Helper.Load().Select(p => (p.StylusPoints.First().X, p.StylusPoints.Last().X)).OrderBy(p => p);
+        Assert.Equal(new[] { (0.0, 50.0), (150.0, 200.0) }, pieces);
+    }
+
+    [Fact]
     public void PointEraseTestsOnlyThePathTheFingerTravelled()
     {
         Fresh();
