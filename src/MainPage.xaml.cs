@@ -355,7 +355,7 @@ namespace MyDraw
             // canvas.
             var bmp = new WriteableBitmap(this.myInkPresenter, null);
             MemoryStream ms = new MemoryStream();
-            bmp.SaveJpeg(ms, (int)myInkPresenter.ActualWidth, (int)myInkPresenter.ActualHeight, 0, 0);
+            bmp.SaveJpeg(ms, (int)myInkPresenter.ActualWidth, (int)myInkPresenter.ActualHeight, 0, 100);
             var mLibrary = new MediaLibrary();
             // The current time names the picture. A null result shows no message.
             var pic = mLibrary.SavePicture(DateTime.Now.ToString(), ms.GetBuffer());
