@@ -74,8 +74,12 @@ namespace MyDraw
         private void Application_Activated(object sender, ActivatedEventArgs e)
         {
             // Reloads the strokes written on deactivation, so the drawing returns when the app
-            // comes back to the foreground.
-            AppStrokeCollection = Helper.Load();
+            // comes back to the foreground. A preserved app keeps its collection, which its page
+            // still shares.
+            if (!e.IsApplicationInstancePreserved)
+            {
+                AppStrokeCollection = Helper.Load();
+            }
         }
 
         // Code to execute when the application is deactivated (sent to background)

@@ -18,6 +18,14 @@ public class EraseTests
     }
 
     [Fact]
+    public void EraseAfterComingBackToTheAppIsSaved()
+    {
+        Fresh();
+        Run(Line(50, 0, 50, 300) + "deactivate\nactivate\ntap myStackPanelStroke\n" + Line(0, 100, 100, 100));
+        Assert.Empty(Helper.Load());
+    }
+
+    [Fact]
     public void PointEraseCutsTheStrokeInTwoAroundThePath()
     {
         Fresh();

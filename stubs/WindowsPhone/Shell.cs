@@ -11,7 +11,10 @@ namespace Microsoft.Phone.Shell
 
     public class LaunchingEventArgs : EventArgs { }
 
-    public class ActivatedEventArgs : EventArgs { }
+    public class ActivatedEventArgs : EventArgs
+    {
+        public bool IsApplicationInstancePreserved { get; internal set; }
+    }
 
     public class DeactivatedEventArgs : EventArgs { }
 
@@ -32,7 +35,8 @@ namespace Microsoft.Phone.Shell
         public event EventHandler<ClosingEventArgs> Closing;
 
         internal void OnLaunching() => Launching?.Invoke(this, new LaunchingEventArgs());
-        internal void OnActivated() => Activated?.Invoke(this, new ActivatedEventArgs());
+        // The stand-in keeps the app and its page while deactivated.
+        internal void OnActivated() => Activated?.Invoke(this, new ActivatedEventArgs { IsApplicationInstancePreserved = true });
         internal void OnDeactivated() => Deactivated?.Invoke(this, new DeactivatedEventArgs());
         internal void OnClosing() => Closing?.Invoke(this, new ClosingEventArgs());
     }
