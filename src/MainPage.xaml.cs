@@ -163,11 +163,10 @@ namespace MyDraw
             Stroke newStroke = new Stroke();
             Stroke sc = null;
 
-            // The working copy and the pieces carry the stroke's drawing attributes, so hit tests
-            // use the same pen size.
+            // The pieces carry the stroke's drawing attributes, so hit tests use the same pen
+            // size.
             Stroke tmpStroke = new Stroke();
             tmpStroke.StylusPoints.Add(stroke.StylusPoints);
-            tmpStroke.DrawingAttributes = stroke.DrawingAttributes;
             newStroke.DrawingAttributes = stroke.DrawingAttributes;
             // Peels points off the front into the head while the head still misses the eraser. The
             // first point that makes the head touch it is discarded. The whole stroke hits, so the
@@ -187,7 +186,6 @@ namespace MyDraw
             sc = new Stroke();
             tmpStroke = new Stroke();
             tmpStroke.StylusPoints.Add(stroke.StylusPoints);
-            tmpStroke.DrawingAttributes = stroke.DrawingAttributes;
             sc.DrawingAttributes = stroke.DrawingAttributes;
             // Peels from the back into the tail in the same way. Points are inserted at index 0 so
             // the tail keeps the original order.
