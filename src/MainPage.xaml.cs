@@ -160,14 +160,13 @@ namespace MyDraw
         /// </summary>
         private void ProcessPointErase(Stroke stroke, StylusPointCollection pointErasePoints)
         {
-            Stroke newStroke = new Stroke();
-            Stroke sc = null;
+            Stroke headStroke = new Stroke();
 
             // The pieces carry the stroke's drawing attributes, so hit tests use the same pen
             // size.
             Stroke tmpStroke = new Stroke();
             tmpStroke.StylusPoints.Add(stroke.StylusPoints);
-            newStroke.DrawingAttributes = stroke.DrawingAttributes;
+            headStroke.DrawingAttributes = stroke.DrawingAttributes;
             // Peels points off the front into the head while the head still misses the eraser. The
             // first point that makes the head touch it is discarded. The whole stroke hits, so the
             // loop always breaks before the copy runs empty.
@@ -175,40 +174,40 @@ namespace MyDraw
             {
                 var point = tmpStroke.StylusPoints[0];
                 tmpStroke.StylusPoints.RemoveAt(0);
-                newStroke.StylusPoints.Add(point);
-                if (newStroke.HitTest(pointErasePoints))
+                headStroke.StylusPoints.Add(point);
+                if (headStroke.HitTest(pointErasePoints))
                 {
-                    newStroke.StylusPoints.RemoveAt(newStroke.StylusPoints.Count - 1);
+                    headStroke.StylusPoints.RemoveAt(headStroke.StylusPoints.Count - 1);
                     break;
                 }
             }
 
-            sc = new Stroke();
+            Stroke tailStroke = new Stroke();
             tmpStroke = new Stroke();
             tmpStroke.StylusPoints.Add(stroke.StylusPoints);
-            sc.DrawingAttributes = stroke.DrawingAttributes;
+            tailStroke.DrawingAttributes = stroke.DrawingAttributes;
             // Peels from the back into the tail in the same way. Points are inserted at index 0 so
             // the tail keeps the original order.
             while (true)
             {
                 var point = tmpStroke.StylusPoints[tmpStroke.StylusPoints.Count - 1];
                 tmpStroke.StylusPoints.RemoveAt(tmpStroke.StylusPoints.Count - 1);
-                sc.StylusPoints.Insert(0, point);
-                if (sc.HitTest(pointErasePoints))
+                tailStroke.StylusPoints.Insert(0, point);
+                if (tailStroke.HitTest(pointErasePoints))
                 {
-                    sc.StylusPoints.RemoveAt(0);
+                    tailStroke.StylusPoints.RemoveAt(0);
                     break;
                 }
             }
 
             // A piece of one point or none is dropped rather than left behind as a dot.
-            if (newStroke.StylusPoints.Count > 1)
+            if (headStroke.StylusPoints.Count > 1)
             {
-                myInkPresenter.Strokes.Add(newStroke);
+                myInkPresenter.Strokes.Add(headStroke);
             }
-            if (sc.StylusPoints.Count > 1)
+            if (tailStroke.StylusPoints.Count > 1)
             {
-                myInkPresenter.Strokes.Add(sc);
+                myInkPresenter.Strokes.Add(tailStroke);
             }
 
             // The original is removed last, after its pieces are already in the collection.
